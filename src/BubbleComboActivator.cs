@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class BubbleComboActivator : MonoBehaviour
+{
+    [SerializeField] private Animator comboAnimatorHorizontal;
+    [SerializeField] private Animator comboAnimatorUpRight;
+    [SerializeField] private Animator comboAnimatorUpLeft;
+
+    /// <summary>
+    /// Only ONE_TWO and ONE_THREE fire projectiles. Other patterns do nothing here.
+    /// </summary>
+    public void ActivateCombo(BoardComboController.ComboPattern pattern)
+    {
+        switch (pattern)
+        {
+            case BoardComboController.ComboPattern.ONE_TWO:
+                Combo_OneTwo();
+                break;
+            case BoardComboController.ComboPattern.ONE_THREE:
+                Combo_OneThree();
+                break;
+        }
+    }
+
+    private void Combo_OneThree()
+    {
+        PlayAnmation(comboAnimatorHorizontal);
+        PlayAnmation(comboAnimatorUpRight);
+        PlayAnmation(comboAnimatorUpLeft);
+    }
+
+    private void Combo_OneTwo()
+    {
+        PlayAnmation(comboAnimatorHorizontal);
+    }
+
+    private void PlayAnmation(Animator animator)
+    {
+        animator.gameObject.SetActive(true);
+        // Each assigned Animator must have a state with this exact name.
+        animator.Play("ColliderProjectiles");
+    }
+}
