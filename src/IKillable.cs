@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that the kill zone can kill.
+/// </summary>
+public interface IKillable
+{
+    void Kill();
+}
