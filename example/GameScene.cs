@@ -55,6 +55,16 @@ public class GameScene
         return scene;
     }
 
+    /// <summary>
+    /// A new scene after its first frame, in which Awake and Start run.
+    /// </summary>
+    public static GameScene Started()
+    {
+        var scene = Build();
+        Engine.Frame(0);
+        return scene;
+    }
+
     static BubbleController BuildBubble(Transform board, string name, Vector3 position)
     {
         var gameObject = Child(board, name, position);

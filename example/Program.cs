@@ -3,8 +3,7 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-var scene = GameScene.Build();
-Engine.Frame(0);
+var scene = GameScene.Started();
 string line;
 while ((line = Console.ReadLine()) != null)
 {

@@ -28,8 +28,7 @@ public class BoardTests
     [Fact]
     public void BubblesFallAtTheBoardSpeed()
     {
-        var scene = GameScene.Build();
-        Engine.Frame(0);
+        var scene = GameScene.Started();
         var start = scene.bubbles.Select(b => b.transform.position.y).ToArray();
 
         GameScene.Wait(1);
