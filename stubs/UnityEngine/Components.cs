@@ -73,6 +73,7 @@ namespace UnityEngine
             elapsed += Time.deltaTime;
             var clip = clips[state];
             if (elapsed < clip.length) return;
+            Debug.Log($"{name} ends {state}");
             state = null;
             gameObject.SendMessage(clip.endEvent);
         }
