@@ -28,11 +28,11 @@ public class ComboTests
     public void OneThenOnePopsABubbleNearTheSecond()
     {
         Pop(0, ONE);
-        Pop(5, ONE);
+        Pop(11, ONE);
 
         Assert.Equal("ONE_ONE", results.First());
-        var popped = scene.bubbles.Where(b => b.isPopped).Except(new[] { scene.bubbles[0], scene.bubbles[5] }).Single();
-        Assert.InRange(Vector3.Distance(popped.transform.position, scene.bubbles[5].transform.position), 0, 4);
+        var popped = scene.bubbles.Where(b => b.isPopped).Except(new[] { scene.bubbles[0], scene.bubbles[11] }).Single();
+        Assert.InRange(Vector3.Distance(popped.transform.position, scene.bubbles[11].transform.position), 0, 4);
     }
 
     [Fact]
@@ -92,7 +92,7 @@ public class ComboTests
         Pop(2, ONE);
         Pop(3, TWO);
         Pop(4, ONE);
-        Pop(5, ONE);
+        Pop(11, ONE);
         GameScene.Wait(2.1f);
 
         Assert.Equal(new[] { "failed", "failed", "failed" }, results);
