@@ -43,7 +43,7 @@ namespace UnityEngine.UIElements
 
         internal static VisualElement From(XElement element)
         {
-            var visual = element.Name.LocalName == "Button" ? new Button { text = (string)element.Attribute("text") } : new VisualElement();
+            var visual = element.Name.LocalName == "Button" ? new Button() : new VisualElement();
             visual.name = (string)element.Attribute("name");
             visual.children.AddRange(element.Elements().Select(From));
             return visual;
@@ -52,7 +52,6 @@ namespace UnityEngine.UIElements
 
     public class Button : VisualElement
     {
-        public string text;
     }
 
     /// <summary>
