@@ -45,7 +45,10 @@ namespace UnityEngine
             click = screenPoint;
         }
 
-        internal static IEnumerable<GameObject> active => objects.Where(o => o.activeInHierarchy).ToArray();
+        /// <summary>
+        /// The components of type T on active objects.
+        /// </summary>
+        internal static T[] Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 
         /// <summary>
         /// One frame: Awake, then Start, for components not yet run; physics contacts; the mouse press;
@@ -55,7 +58,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            var components = active.SelectMany(o => o.components).ToArray();
+            var components = Active<Component>();
             foreach (var c in components.Where(c => !c.awoken))
             {
                 c.awoken = true;
@@ -72,7 +75,7 @@ namespace UnityEngine
                 Physics2D.Raycast(Camera.main.ScreenToWorldPoint(click.Value), default).collider?.gameObject.SendMessage("OnMouseDown");
                 click = null;
             }
-            foreach (var c in active.SelectMany(o => o.components).ToArray())
+            foreach (var c in Active<Component>())
             {
                 c.Call("Update");
             }
@@ -90,7 +93,7 @@ namespace UnityEngine
         /// </summary>
         static void Contacts()
         {
-            var colliders = active.SelectMany(o => o.components.OfType<Collider2D>()).ToArray();
+            var colliders = Active<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {

@@ -34,7 +34,7 @@ namespace UnityEngine
         public float orthographicSize = 5;
         public int pixelWidth = 900, pixelHeight = 1600;
 
-        public static Camera main => Engine.active.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.Active<Camera>().FirstOrDefault();
 
         float unitsPerPixel => 2 * orthographicSize / pixelHeight;
 
@@ -98,7 +98,7 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
-            return new RaycastHit2D { collider = Engine.active.SelectMany(o => o.components.OfType<Collider2D>()).FirstOrDefault(c => c.Contains(origin)) };
+            return new RaycastHit2D { collider = Engine.Active<Collider2D>().FirstOrDefault(c => c.Contains(origin)) };
         }
     }
 }
