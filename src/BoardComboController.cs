@@ -115,27 +115,28 @@ public class BoardComboController : MonoBehaviour
     {
         Debug.Log($"Combo End Completed: {pattern}, cst: {comboStartTime} - {Time.time}");
         comboCompleted?.Invoke(pattern);
-        // This must run before StopCombo, because it reads comboBubbles.Last() and ResetCombo
-        // clears the list.
-        ExecuteComboPattern(pattern);
+        // The combo stops before its effect runs, so a bubble the effect pops counts as a new pop.
+        // ResetCombo clears the list, so the last bubble is taken first.
+        var lastBubble = comboBubbles.Last();
         StopCombo();
+        ExecuteComboPattern(pattern, lastBubble);
     }
 
-    private void ExecuteComboPattern(ComboPattern pattern)
+    private void ExecuteComboPattern(ComboPattern pattern, BubbleController lastBubble)
     {
         switch (pattern)
         {
             case ComboPattern.ONE_ONE:
-                bubbleBoard.PopFirstNearRandomBubble(comboBubbles.Last());
+                bubbleBoard.PopFirstNearRandomBubble(lastBubble);
                 break;
             case ComboPattern.ONE_TWO:
-                comboBubbles.Last().ComboActivator.ActivateCombo(pattern);
+                lastBubble.ComboActivator.ActivateCombo(pattern);
                 break;
             case ComboPattern.ONE_THREE:
-                comboBubbles.Last().ComboActivator.ActivateCombo(pattern);
+                lastBubble.ComboActivator.ActivateCombo(pattern);
                 break;
             case ComboPattern.ONE_TWO_THREE:
-                bubbleBoard.ClearStageFrom(comboBubbles.Last());
+                bubbleBoard.ClearStageFrom(lastBubble);
                 break;
         }
     }

@@ -35,7 +35,7 @@ public class BubbleBoardController : MonoBehaviour
         _sceneBubbles.Add(bubble);
         
         this.speedChanged += (speed => {
-            bubble_controller.ChangeSpeed(speed);
+            bubble.ChangeSpeed(speed);
         });
     }
 
@@ -54,7 +54,7 @@ public class BubbleBoardController : MonoBehaviour
     public void PopFirstNearRandomBubble(BubbleController bubble)
     {
         // This takes the first bubble in list order that is within 4 units and unpopped, not the
-        // nearest one. If there is none, a random bubble pops.
+        // nearest one. If there is none, a random unpopped bubble pops, if one is left.
         var proximity = 4;
         var randomPop = true;
         foreach (var current in _sceneBubbles)
@@ -70,6 +70,7 @@ public class BubbleBoardController : MonoBehaviour
 
     public void PopRandomBubble()
     {
+        if (_sceneBubbles.TrueForAll(current => current.isPopped)) return;
         var bubble = GetRandomBubble();
 
         while (bubble.isPopped)

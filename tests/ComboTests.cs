@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static BubbleController.BubbleType;
@@ -30,9 +31,19 @@ public class ComboTests
         Pop(0, ONE);
         Pop(11, ONE);
 
-        Assert.Equal("ONE_ONE", results.First());
+        Assert.Equal(new[] { "ONE_ONE" }, results);
         var popped = scene.bubbles.Where(b => b.isPopped).Except(new[] { scene.bubbles[0], scene.bubbles[11] }).Single();
         Assert.InRange(Vector3.Distance(popped.transform.position, scene.bubbles[11].transform.position), 0, 4);
+    }
+
+    [Fact]
+    public void OneThenOneWithEveryOtherBubblePoppedEndsTheCombo()
+    {
+        scene.bubbles.Where((b, i) => i != 0 && i != 11).ToList().ForEach(b => b.PopBubble());
+        Pop(0, ONE);
+
+        Assert.True(Task.Run(() => Pop(11, ONE)).Wait(2000));
+        Assert.Equal(new[] { "ONE_ONE" }, results);
     }
 
     [Fact]
