@@ -233,11 +233,11 @@ public class BoardComboController : MonoBehaviour
         comboBubbles.Clear();
     }
 
-    private static void ResetBubbleAnimation(BubbleController bubble, float durration)
+    private static void ResetBubbleAnimation(BubbleController bubble, float duration)
     {
         var count = bubble.RewindTweens();
-        Debug.Log($"Combo End: Reset {count} animation to : {durration}");
-        bubble.RunPopAnimation(durration);
+        Debug.Log($"Combo End: Reset {count} animation to : {duration}");
+        bubble.RunPopAnimation(duration);
     }
 
     bool StartCondition(BubbleController.BubbleType bubbleType)

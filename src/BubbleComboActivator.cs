@@ -25,17 +25,17 @@ public class BubbleComboActivator : MonoBehaviour
 
     private void Combo_OneThree()
     {
-        PlayAnmation(comboAnimatorHorizontal);
-        PlayAnmation(comboAnimatorUpRight);
-        PlayAnmation(comboAnimatorUpLeft);
+        PlayAnimation(comboAnimatorHorizontal);
+        PlayAnimation(comboAnimatorUpRight);
+        PlayAnimation(comboAnimatorUpLeft);
     }
 
     private void Combo_OneTwo()
     {
-        PlayAnmation(comboAnimatorHorizontal);
+        PlayAnimation(comboAnimatorHorizontal);
     }
 
-    private void PlayAnmation(Animator animator)
+    private void PlayAnimation(Animator animator)
     {
         animator.gameObject.SetActive(true);
         // Each assigned Animator must have a state with this exact name.

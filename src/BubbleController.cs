@@ -158,7 +158,7 @@ public class BubbleController : MonoBehaviour, IKillable
         // This moves the bubble to the front of its parent's child order.
         transform.SetSiblingIndex(0);
         RunPopAnimation(SIMPLE_POP_TIME);
-        this.BubbleSound.PlayPoopSound();
+        this.BubbleSound.PlayPopSound();
         this.bubblePopped?.Invoke(this);
     }
 

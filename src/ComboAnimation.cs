@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Deactivates a projectile object. PlayAnmation turns it back on before each play.
+/// Deactivates a projectile object. PlayAnimation turns it back on before each play.
 /// </summary>
 public class ComboAnimation : MonoBehaviour
 {
