@@ -166,8 +166,6 @@ public class BoardComboController : MonoBehaviour
     private void StartComboTimer()
     {
         Debug.Log($"Combo: Started Combo Coroutine");
-        // The name resolves to MonoBehaviour's overload, not the private parameterless
-        // StopCoroutine below.
         comboTimer = StartCoroutine(ComboTimer());
     }
     
@@ -205,11 +203,11 @@ public class BoardComboController : MonoBehaviour
     
     void StopCombo()
     {
-        StopCoroutine();
+        StopComboTimer();
         ResetCombo();
     }
 
-    private void StopCoroutine()
+    private void StopComboTimer()
     {
         Debug.Log($"Combo End - Stop - comboStartTime: {comboStartTime} to {Time.time}");
         if (comboTimer != null)

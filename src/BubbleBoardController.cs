@@ -86,17 +86,17 @@ public class BubbleBoardController : MonoBehaviour
         foreach (var current in _sceneBubbles)
         {
             if (bubble == current) continue;
-            var animTime = GetDistance(bubble.gameObject, current.gameObject);
+            var distance = GetDistance(bubble.gameObject, current.gameObject);
             const float speedFactor = 0.1f;
             // The delay grows with distance. A bubble 5 units away pops after 0.5 s, so the clear
             // ripples outward.
-            StartCoroutine(DelayedPop(current, animTime * speedFactor));
+            StartCoroutine(DelayedPop(current, distance * speedFactor));
         }
     }
 
-    private IEnumerator DelayedPop(BubbleController bubble, float duration)
+    private IEnumerator DelayedPop(BubbleController bubble, float delay)
     {
-        yield return new WaitForSeconds(duration);
+        yield return new WaitForSeconds(delay);
         // The bubble may have been popped by other means during the wait.
         if (bubble.isPopped)yield break;
         bubble.PopBubble();

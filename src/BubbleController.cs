@@ -54,18 +54,18 @@ public class BubbleController : MonoBehaviour, IKillable
     void Start()
     {
         // Range(0, 3) on ints yields 0, 1 or 2, so the angle is 0, 90 or 180 degrees.
-        int randomScaleX = UnityEngine.Random.Range(0, 3) * 90;
+        int randomBadRotation = UnityEngine.Random.Range(0, 3) * 90;
         // The int Range(-1, 1) yields -1 or 0, and Mathf.Sign(0) is 1, so each axis is mirrored or
         // not.
+        float randomScaleX = Mathf.Sign(UnityEngine.Random.Range(-1, 1));
         float randomScaleY = Mathf.Sign(UnityEngine.Random.Range(-1, 1));
-        float randomScaleZ = Mathf.Sign(UnityEngine.Random.Range(-1, 1));
 
         // The angle is 0, 60 or 120 degrees.
-        int randomNewRotation = UnityEngine.Random.Range(0, 3) * 60;
+        int randomOkRotation = UnityEngine.Random.Range(0, 3) * 60;
 
-        bubbleBad.transform.rotation = Quaternion.Euler(0.0f, 0.0f, randomScaleX);
-        bubbleBad.transform.localScale = new Vector3(randomScaleY, randomScaleZ, 0.0f);
-        bubbleOk.transform.rotation = Quaternion.Euler(0.0f, 0.0f, randomNewRotation);
+        bubbleBad.transform.rotation = Quaternion.Euler(0.0f, 0.0f, randomBadRotation);
+        bubbleBad.transform.localScale = new Vector3(randomScaleX, randomScaleY, 0.0f);
+        bubbleOk.transform.rotation = Quaternion.Euler(0.0f, 0.0f, randomOkRotation);
 
         bubbleImage = bubbleOk.GetComponent<BubbleImageController>();
 
@@ -73,7 +73,7 @@ public class BubbleController : MonoBehaviour, IKillable
         Reset();
     }
 
-    void OnBubbleBubbleDied(BubbleController obj)
+    void OnBubbleDied(BubbleController obj)
     {
         Reset();
         GoToStart();
@@ -110,8 +110,8 @@ public class BubbleController : MonoBehaviour, IKillable
     private void CheckTouch(Touch touch)
     {
         // The ray starts at the touch's world x and y and runs along the camera's forward axis.
-        Vector3 mousePosition = Camera.main.ScreenToWorldPoint(touch.position);
-        RaycastHit2D hit = Physics2D.Raycast(new(mousePosition.x, mousePosition.y), Camera.main.transform.forward);
+        Vector3 touchPosition = Camera.main.ScreenToWorldPoint(touch.position);
+        RaycastHit2D hit = Physics2D.Raycast(new(touchPosition.x, touchPosition.y), Camera.main.transform.forward);
 
         // With no hit the collider is null, which also returns here. Only the bubble that owns the
         // first collider hit pops.

@@ -15,10 +15,10 @@ public class CreditsEvents : MonoBehaviour
         // The UI must contain a Button named ReturnButton. Otherwise the cast yields null and the
         // next line throws.
         returnButton = uiDocument.rootVisualElement.Q("ReturnButton") as Button;
-        returnButton.RegisterCallback<ClickEvent>(OnPlayGameClickReturnButton);
+        returnButton.RegisterCallback<ClickEvent>(OnClickReturnButton);
     }
     
-    public void OnPlayGameClickReturnButton(ClickEvent evt) {
+    public void OnClickReturnButton(ClickEvent evt) {
         // The "Menu" scene must be included in the build's scene list to load.
         SceneManager.LoadScene("Menu");
     }
