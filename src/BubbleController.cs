@@ -120,18 +120,15 @@ public class BubbleController : MonoBehaviour, IKillable
             return;
         }
 
-        var hitGameObject = hit.transform.gameObject;
-
-        Debug.Log($"Touched {hitGameObject.transform.name}");
+        Debug.Log($"Touched {hit.transform.name}");
 
         PopBubble();
     }
 
     void MoveObject()
     {
-        var move = Vector3.down;
         // Speed is whole units per second. Translate works in local space by default.
-        transform.Translate(move * _currentSpeed * Time.deltaTime);
+        transform.Translate(Vector3.down * _currentSpeed * Time.deltaTime);
     }
 
     private void OnMouseDown()
@@ -220,7 +217,7 @@ public class BubbleController : MonoBehaviour, IKillable
     {
         // The overlapping checks give about 5% THREE, 10% TWO, 25% ONE and 60% BLANK.
         var randVal = UnityEngine.Random.Range(0.0f, 1.0f);
-        var retValue = BubbleController.BubbleType.BLANK;
+        var retValue = BubbleType.BLANK;
         if (randVal < 0.4f)
         {
             retValue = BubbleType.ONE;
@@ -267,7 +264,7 @@ public class BubbleController : MonoBehaviour, IKillable
 
         // This tests the collider's layer bit against popLayer. For example, layer 8 tests bit
         // 256.
-        if ((popLayer.value & 1 << other.transform.gameObject.layer) > 0)
+        if ((popLayer.value & 1 << other.gameObject.layer) > 0)
         {
             this.PopBubble();
         }
